@@ -12,7 +12,6 @@ using System.Xml.Schema;
 using System.Windows.Threading;
 
 using CookComputing.XmlRpc;
-using WPMatic;
 
 namespace HomeWP
 {

@@ -9,8 +9,6 @@ using System.Windows.Input;
 using System.Windows.Navigation;
 using System.Collections.ObjectModel;
 using Microsoft.Phone.Controls;
-using HomeWP.Resources;
-using HomeWP.Common;
 using Microsoft.Phone.Shell;
 
 namespace HomeWP

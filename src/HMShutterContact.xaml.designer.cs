@@ -1,0 +1,36 @@
+#pragma warning disable 1591
+
+namespace HomeWP {
+    
+    
+    public partial class SHUTTERCONTACT {
+        
+        internal System.Windows.Controls.Grid LayoutRoot;
+        
+        internal System.Windows.Controls.TextBlock tb_Caption;
+        
+        internal Microsoft.Phone.Controls.ToggleSwitch toggleSwitch1;
+        
+        internal System.Windows.Controls.TextBlock ts_Content;
+        
+        private bool _contentLoaded;
+        
+        /// <summary>
+        /// InitializeComponent
+        /// </summary>
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public void InitializeComponent() {
+            if (_contentLoaded) {
+                return;
+            }
+            _contentLoaded = true;
+            global::System.Windows.Application.LoadComponent(this, new System.Uri("/WPMatic;component/HMShutterContact.xaml", System.UriKind.Relative));
+            this.LayoutRoot = ((System.Windows.Controls.Grid)(this.FindName("LayoutRoot")));
+            this.tb_Caption = ((System.Windows.Controls.TextBlock)(this.FindName("tb_Caption")));
+            this.toggleSwitch1 = ((Microsoft.Phone.Controls.ToggleSwitch)(this.FindName("toggleSwitch1")));
+            this.ts_Content = ((System.Windows.Controls.TextBlock)(this.FindName("ts_Content")));
+        }
+    }
+}
+
+#pragma warning restore 1591
