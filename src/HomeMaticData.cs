@@ -436,6 +436,10 @@ namespace HomeWP
 
                 //pending changes
                 DataContext.SubmitChanges();
+
+                // The lists that decide whether a device or variable is new start empty as well.
+                HMDevices.Clear();
+                HMVariables.Clear();
             }
 
             if (!DataContext.DatabaseExists())
