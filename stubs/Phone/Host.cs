@@ -231,12 +231,13 @@ namespace Phone
         {
             var text = new StringBuilder();
             List<Entry> shown = Entries();
+            var selected = shown.Select(e => e.Element).OfType<Pivot>().Select(p => p.SelectedItem).ToList();
             for (int i = 0; i < shown.Count; i++)
-                text.AppendLine(string.Format("{0,3} {1}{2}", i + 1, new string(' ', 2 * shown[i].Depth), Describe(shown[i].Element)));
+                text.AppendLine(string.Format("{0,3} {1}{2}", i + 1, new string(' ', 2 * shown[i].Depth), Describe(shown[i].Element, selected)));
             return text.ToString().TrimEnd();
         }
 
-        static string Describe(object element)
+        static string Describe(object element, List<object> selected)
         {
             var parts = new List<string> { element.GetType().Name };
             var fe = element as FrameworkElement;
@@ -253,7 +254,7 @@ namespace Phone
             if (element is ToggleSwitch) parts.Add(((ToggleSwitch)element).IsChecked == true ? "on" : "off");
             if (element is CheckBox) parts.Add(((CheckBox)element).IsChecked == true ? "on" : "off");
             if (element is Slider) parts.Add("= " + ((Slider)element).Value.ToString(CultureInfo.InvariantCulture));
-            if (element is PivotItem && Entries().Any(e => e.Element is Pivot && ((Pivot)e.Element).SelectedItem == element)) parts.Add("(selected)");
+            if (element is PivotItem && selected.Contains(element)) parts.Add("(selected)");
             if (element is MenuItem || element is ApplicationBarMenuItem) parts.Add("(menu)");
             if (element is Control && !((Control)element).IsEnabled) parts.Add("(disabled)");
             return string.Join(" ", parts);
