@@ -109,6 +109,8 @@ public abstract class AppTest : IDisposable
     {
         if (Phone != null) Phone.Do("quit");
         Ccu.Dispose();
+        foreach (string folder in Directory.GetDirectories(Path.GetTempPath(), Path.GetFileName(store.Replace("-restart", "")) + "*"))
+            Directory.Delete(folder, true);
         Assert.DoesNotContain("!!", Output.ToString());
     }
 }
