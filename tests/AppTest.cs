@@ -97,6 +97,14 @@ public abstract class AppTest : IDisposable
         WaitFor("MainPage");
     }
 
+    /// <summary>
+    /// Taps the main page's app bar item "Einstellungen".
+    /// </summary>
+    protected void OpenSettings()
+    {
+        Do("tap " + Number(Show(), "Einstellungen", "ApplicationBarMenuItem"));
+    }
+
     protected string ShowRooms()
     {
         Do("pivot pi_Rooms");

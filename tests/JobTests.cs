@@ -59,7 +59,8 @@ public class JobTests : AppTest
     public void Loading_again_gives_the_same_counts_and_keeps_the_variables()
     {
         LoadDevices();
-        Do("tap " + Number(Show(), "Einstellungen", "ApplicationBarMenuItem"), "tap bt_loadDevices");
+        OpenSettings();
+        Do("tap bt_loadDevices");
         WaitFor("Bitte warten...");
         WaitFor("22 Geräte, 12 Räume, 13 Funktionen");
         using (HMDataContext db = Database()) Assert.Equal(3, db.HMVariables_.Count());
@@ -69,9 +70,10 @@ public class JobTests : AppTest
     public void A_changed_ccu_address_is_kept_after_a_restart()
     {
         LoadDevices();
-        Do("tap " + Number(Show(), "Einstellungen", "ApplicationBarMenuItem"), "type TB_CCUAddress 127.0.0.2");
+        OpenSettings();
+        Do("type TB_CCUAddress 127.0.0.2");
         Restart();
-        Do("tap " + Number(Show(), "Einstellungen", "ApplicationBarMenuItem"));
+        OpenSettings();
         WaitFor("TB_CCUAddress \"127.0.0.2\"");
     }
 
@@ -79,7 +81,8 @@ public class JobTests : AppTest
     public void Resetting_the_database_leaves_nothing_stored()
     {
         LoadDevices();
-        Do("tap " + Number(Show(), "Einstellungen", "ApplicationBarMenuItem"), "tap bt_resetDB");
+        OpenSettings();
+        Do("tap bt_resetDB");
         WaitFor("Keine Homematic Geräte geladen!");
         Restart();
         WaitFor("WelcomePage");
@@ -90,7 +93,7 @@ public class JobTests : AppTest
     public void The_app_bar_item_opens_the_settings()
     {
         LoadDevices();
-        Do("tap " + Number(Show(), "Einstellungen", "ApplicationBarMenuItem"));
+        OpenSettings();
         WaitFor("SettingsPage", "22 Geräte, 12 Räume, 13 Funktionen", "TB_CCUAddress \"127.0.0.1\"");
     }
 

@@ -190,11 +190,11 @@ namespace Phone
                 : element is ToggleSwitch ? new[] { ((ToggleSwitch)element).Header, ((ToggleSwitch)element).Content }.OfType<UIElement>()
                 : element is ContentControl ? new[] { ((ContentControl)element).Content }.OfType<UIElement>()
                 : element is LongListSelector ? ((LongListSelector)element).Shown
-                : pivot != null ? pivot.Items.Where(i => all || i == pivot.SelectedItem)
+                : pivot != null ? pivot.Items
                 : Enumerable.Empty<object>();
             foreach (object child in children.ToList())
                 if (pivot == null || child == pivot.SelectedItem) Walk(child, depth + 1, shown, all);
-                else shown.Add(new Entry { Element = child, Depth = depth + 1 });
+                else if (all) shown.Add(new Entry { Element = child, Depth = depth + 1 });
             var fe = element as FrameworkElement;
             if (all && fe != null && fe.Menu != null)
                 foreach (object item in ((ContextMenu)fe.Menu).Items) Walk(item, depth + 1, shown, all);
