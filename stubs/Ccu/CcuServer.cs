@@ -22,6 +22,12 @@ namespace Ccu
         readonly XElement data;
         readonly HttpListener listener = new HttpListener();
 
+        /// <summary>
+        /// Where each setValue from the app is written as a line, so that one sees what reaches the
+        /// unit; the console when run as a program.
+        /// </summary>
+        public TextWriter Log = TextWriter.Null;
+
         CcuServer(string dataFile)
         {
             data = XElement.Load(dataFile ?? Path.Combine(AppContext.BaseDirectory, "ccu.xml"));
@@ -82,7 +88,11 @@ namespace Ccu
                 {
                     case "listDevices": result = ListDevices(wired); break;
                     case "getValue": result = GetValue((string)args[0], (string)args[1], wired); break;
-                    case "setValue": SetValue((string)args[0], (string)args[1], args[2], wired); result = ""; break;
+                    case "setValue":
+                        SetValue((string)args[0], (string)args[1], args[2], wired);
+                        Log.WriteLine("setValue " + args[0] + " " + args[1] + " = " + Convert.ToString(args[2], CultureInfo.InvariantCulture));
+                        result = "";
+                        break;
                     default: throw new ArgumentException("Unbekannte Methode " + call.Element("methodName"));
                 }
             }
@@ -182,8 +192,9 @@ namespace Ccu
     {
         static void Main(string[] args)
         {
-            using (CcuServer.Start(args.Length > 0 ? args[0] : null))
+            using (CcuServer server = CcuServer.Start(args.Length > 0 ? args[0] : null))
             {
+                server.Log = TextWriter.Synchronized(Console.Out);
                 Console.WriteLine("CCU-Stand-in auf 127.0.0.1, Ports 2000, 2001 und 8181. Ende mit Strg+C.");
                 System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             }

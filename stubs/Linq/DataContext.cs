@@ -19,6 +19,7 @@ namespace System.Data.Linq
     {
         readonly Store store;
         readonly List<KeyValuePair<object, bool>> pending = new List<KeyValuePair<object, bool>>();
+        bool disposed;
 
         public DataContext(string connectionString)
         {
@@ -48,6 +49,7 @@ namespace System.Data.Linq
         /// </summary>
         public void SubmitChanges(ConflictMode failureMode)
         {
+            CheckDisposed();
             foreach (var change in pending.Where(c => c.Value).ToList())
             {
                 IList rows = store.Rows(change.Key.GetType());
@@ -64,7 +66,19 @@ namespace System.Data.Linq
             store.Save();
         }
 
-        public void Dispose() { pending.Clear(); }
+        /// <summary>
+        /// As with LINQ to SQL, a disposed context refuses every later query and submit.
+        /// </summary>
+        public void Dispose()
+        {
+            pending.Clear();
+            disposed = true;
+        }
+
+        internal void CheckDisposed()
+        {
+            if (disposed) throw new ObjectDisposedException(GetType().Name);
+        }
 
         internal void Queue(object entity, bool insert) { pending.Add(new KeyValuePair<object, bool>(entity, insert)); }
     }
@@ -92,7 +106,11 @@ namespace System.Data.Linq
             foreach (TSubEntity entity in entities) context.Queue(entity, false);
         }
 
-        public IEnumerator<TEntity> GetEnumerator() { return rows.Cast<TEntity>().ToList().GetEnumerator(); }
+        public IEnumerator<TEntity> GetEnumerator()
+        {
+            context.CheckDisposed();
+            return rows.Cast<TEntity>().ToList().GetEnumerator();
+        }
 
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }

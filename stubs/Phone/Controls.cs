@@ -9,6 +9,8 @@ namespace System.Windows.Controls
     public class Control : FrameworkElement
     {
         public bool IsEnabled { get; set; } = true;
+
+        public Brush Foreground { get; set; }
     }
 
     public class ContentControl : Control

@@ -202,7 +202,8 @@ namespace Phone
 
         /// <summary>
         /// Raises Loaded on the elements that have come into the shown tree since the last work
-        /// item, again each time they come back; their handlers may add more.
+        /// item, again each time they come back, and Unloaded on those that have left it; their
+        /// handlers may add more.
         /// </summary>
         void RaiseLoaded()
         {
@@ -215,6 +216,7 @@ namespace Phone
                 {
                     loaded.Remove(gone);
                     gone.IsLoaded = false;
+                    dispatcher.Guard(gone.OnUnloaded);
                 }
                 var fresh = elements.Where(e => !loaded.Contains(e)).ToList();
                 if (fresh.Count == 0) return;

@@ -28,7 +28,8 @@ namespace Microsoft.Phone.Controls
 
     /// <summary>
     /// Shows one page at a time. Navigate is queued as on the phone; the page class is the x:Class
-    /// of the app's XAML at that path. Pages left forwards are kept for "back".
+    /// of the app's XAML at that path. Pages left forwards are kept for "back"; "back" on the first
+    /// page leaves the app, which then shows nothing.
     /// </summary>
     public class PhoneApplicationFrame : ContentControl
     {
@@ -43,6 +44,11 @@ namespace Microsoft.Phone.Controls
         internal void GoBack()
         {
             if (backStack.Count > 0) Show(backStack.Pop(), false);
+            else if (Content != null)
+            {
+                ((PhoneApplicationPage)Content).OnNavigatedFrom(new NavigationEventArgs());
+                Content = null;
+            }
         }
 
         void Show(PhoneApplicationPage page, bool forward)
@@ -227,6 +233,11 @@ namespace System.Windows.Navigation
         internal NavigationService(Microsoft.Phone.Controls.PhoneApplicationFrame frame) { this.frame = frame; }
 
         public bool Navigate(Uri source) { return frame.Navigate(source); }
+
+        /// <summary>
+        /// Queued as Navigate is.
+        /// </summary>
+        public void GoBack() { frame.Dispatcher.BeginInvoke(frame.GoBack); }
     }
 
     public class NavigationEventArgs : EventArgs

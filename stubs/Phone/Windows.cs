@@ -66,6 +66,8 @@ namespace System.Windows
 
         public event RoutedEventHandler Loaded;
 
+        public event RoutedEventHandler Unloaded;
+
         public object FindName(string name)
         {
             object element = null;
@@ -76,6 +78,11 @@ namespace System.Windows
         internal virtual void OnLoaded()
         {
             if (Loaded != null) Loaded(this, new RoutedEventArgs());
+        }
+
+        internal void OnUnloaded()
+        {
+            if (Unloaded != null) Unloaded(this, new RoutedEventArgs());
         }
     }
 
