@@ -72,8 +72,8 @@ namespace HomeWP
                 if (!string.IsNullOrEmpty(CCUIP))
                     proxy.Url = "http://" + CCUIP + ":" + CCUPort;
 
-                // Reads LEVEL once. The reply sets the slider, which goes through
-                // slider1_ValueChanged.
+                // Reads LEVEL once. The reply sets the slider without going through
+                // slider1_ValueChanged, so nothing is written back.
                 proxy.GetValue(Address, this);
         }
 
@@ -85,7 +85,7 @@ namespace HomeWP
 
         /// <summary>
         /// Every value change sends LEVEL at once, including changes made by code. The on/off
-        /// buttons and the reply in GetValue both set slider1.Value, so each of those also sends.
+        /// buttons set slider1.Value, so each of those also sends; the reply in GetValue does not.
         /// </summary>
         private void slider1_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
@@ -161,17 +161,20 @@ namespace HomeWP
                                     {
                                         double typed4ccuvalue = double.Parse(value);
                                         oBox.tValue.Text = (Math.Round(typed4ccuvalue, 2) * 100).ToString() + "%";
-                                        // This slider change triggers slider1_ValueChanged, so the
-                                        // value just read is written back to the device.
+                                        // The handler is off for this change, so the value just
+                                        // read is not written back to the device.
+                                        oBox.slider1.ValueChanged -= oBox.slider1_ValueChanged;
                                         oBox.slider1.Value = Math.Round(typed4ccuvalue, 2) * 100;
+                                        oBox.slider1.ValueChanged += oBox.slider1_ValueChanged;
                                         
                                     }
-                                    catch { }
+                                    catch { oBox.tValue.Text = "???"; }
                                 }
                             }
                             catch (Exception x)
                             {
                                 x.ToString();
+                                oBox.tValue.Text = "???";
                             }
                         }
                     );

@@ -77,8 +77,12 @@ namespace HomeWP
                 proxy.Url = "http://" + CCUIP + ":" + CCUPort;
             }
             // The reply arrives later through the UI dispatcher, so the switch state is set after
-            // this method has returned.
+            // this method has returned; GetValue disables the switch while it does so.
             proxy.GetValue(this.Address, this);
+            // Loaded comes again each time the control is shown, so the handlers are taken off
+            // before they are added.
+            toggleSwitch1.Checked -= new EventHandler<RoutedEventArgs>(toggleSwitch1_Checked);
+            toggleSwitch1.Unchecked -= new EventHandler<RoutedEventArgs>(toggleSwitch1_Unchecked);
             toggleSwitch1.Checked += new EventHandler<RoutedEventArgs>(toggleSwitch1_Checked);
             toggleSwitch1.Unchecked += new EventHandler<RoutedEventArgs>(toggleSwitch1_Unchecked);
             this.toggleSwitch1.IsEnabled = true;
@@ -176,6 +180,9 @@ namespace HomeWP
                                     // and ends the same way.
                                     object val = EndGetValue(asr);
                                     string vals = val.ToString();
+                                    // Disabled while the state read is shown, so that it is not
+                                    // sent back to the device.
+                                    oBox.toggleSwitch1.IsEnabled = false;
                                     try
                                     {
                                         // Boolean.Parse accepts "True" or "False" in any case. Any
@@ -185,6 +192,7 @@ namespace HomeWP
                                         else oBox.ts_Content.Text = "aus";
                                     }
                                     catch { }
+                                    oBox.toggleSwitch1.IsEnabled = true;
                                 }
                                 catch
                                 {

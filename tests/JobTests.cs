@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using HomeWP;
 using Xunit;
@@ -152,10 +153,14 @@ public class JobTests : AppTest
     public void A_switch_shows_the_ccu_state_and_a_toggle_writes_it()
     {
         LoadDevices();
-        Do("tap " + Number(ShowRooms(), "Stehlampe Wohnzimmer", "toggleSwitch1"));
+        var writes = new StringWriter();
+        Ccu.Log = TextWriter.Synchronized(writes);
+        string screen = ShowRooms();
+        Eventually(() => Show().Substring(Show().IndexOf("Gartenlicht")).Contains("\"an\""));
+        Do("tap " + Number(screen, "Stehlampe Wohnzimmer", "toggleSwitch1"));
         Eventually(() => Equals(true, Ccu.GetValue("KEQ0000001:1", "STATE", false)));
         Assert.Contains("ToggleSwitch toggleSwitch1 on", Show().Substring(Show().IndexOf("Stehlampe")));
-        Assert.Contains("\"an\"", Show().Substring(Show().IndexOf("Gartenlicht")));
+        Assert.Equal("setValue KEQ0000001:1 STATE = True", writes.ToString().Trim());
     }
 
     [Fact]
@@ -164,6 +169,11 @@ public class JobTests : AppTest
         LoadDevices();
         string screen = ShowRooms();
         Assert.Contains("slider1 = 50", screen);
+        Ccu.SetValue("KEQ0000002:1", "LEVEL", 0.456, false);
+        Do("pivot pi_Functions", "pivot pi_Rooms");
+        WaitFor("slider1 = 46");
+        Do("wait 300");
+        Assert.Equal(0.456, Ccu.GetValue("KEQ0000002:1", "LEVEL", false));
         Do("slide " + Number(screen, "Deckenlicht", "slider1") + " 30");
         Eventually(() => Equals(0.3, Ccu.GetValue("KEQ0000002:1", "LEVEL", false)));
         Do("tap bt_On");
