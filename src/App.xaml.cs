@@ -9,7 +9,7 @@ namespace HomeWP
     /// </summary>
     public class App : Application
     {
-        public HomeMaticData HMData { get; private set; }
+        public HomeMaticData HMData { get; set; }
 
         public PhoneApplicationFrame RootFrame { get; private set; }
 

@@ -49,6 +49,10 @@ namespace HomeWP
                 }
 
 
+                // A reset on the settings page replaces the app's data object and its context.
+                hmData = ((App)App.Current).HMData;
+                hMDB = hmData.DataContext;
+
                 //Check Device Data
                 if (!hmData.CheckHasHMData()) this.NavigationService.Navigate(new Uri("/Welcome.xaml", UriKind.Relative));
 

@@ -13,8 +13,8 @@ namespace HomeWP
     {
 
         /// <summary>
-        /// Both fields are read once at construction; a later reset replaces hmData but leaves hMDB
-        /// pointing at the old context.
+        /// Both fields are read at construction; a reset replaces them, and the app's HMData, with
+        /// the new data object and its context.
         /// </summary>
         HomeMaticData hmData = ((App)Application.Current).HMData;
         HMDataContext hMDB = ((App)Application.Current).HMData.DataContext;
@@ -187,6 +187,8 @@ namespace HomeWP
                 // database.
                 hmData = new HomeMaticData();
                 hmData.Init();
+                ((App)Application.Current).HMData = hmData;
+                hMDB = hmData.DataContext;
 
                 ShowDBInfo();
 

@@ -25,10 +25,10 @@ namespace HomeWP
 
         protected override void OnNavigatedTo(System.Windows.Navigation.NavigationEventArgs e)
         {
-            // With data already stored, the welcome page is skipped and the main page opens
-            // instead.
+            // With data already stored, the welcome page is skipped: it goes back to the main page
+            // that sent the user here, so Back there leaves the app.
             if (((App)Application.Current).HMData.CheckHasHMData())
-                NavigationService.Navigate(new Uri("/MainPage.xaml", UriKind.Relative));
+                NavigationService.GoBack();
         }
 
     }

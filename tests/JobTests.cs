@@ -21,6 +21,8 @@ public class JobTests : AppTest
     public void Start_with_stored_devices_stays_on_the_main_page_and_the_welcome_page_sends_on()
     {
         LoadDevices();
+        Do("back");
+        Assert.Equal("", Show());
         Restart();
         Do("wait 300");
         Assert.StartsWith("  1 MainPage", Show());
@@ -85,6 +87,9 @@ public class JobTests : AppTest
         OpenSettings();
         Do("tap bt_resetDB");
         WaitFor("Keine Homematic Geräte geladen!");
+        Do("type TB_CCUAddress 127.0.0.1", "back");
+        WaitFor("WelcomePage");
+        Assert.DoesNotContain("[Exception]", Output.ToString());
         Restart();
         WaitFor("WelcomePage");
         using (HMDataContext db = Database()) Assert.False(db.HMDevices.Any() || db.HMRoom.Any() || db.HMVariables_.Any() || db.HMCCUSettings.Any());
