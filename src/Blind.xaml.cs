@@ -152,12 +152,13 @@ namespace HomeWP
                                         oBox.slider1.Value = Math.Round(typed4ccuvalue, 2) * 100;
 
                                     }
-                                    catch { }
+                                    catch { oBox.tValue.Text = "???"; }
                                 }
                             }
                             catch (Exception x)
                             {
                                 x.ToString();
+                                oBox.tValue.Text = "???";
                             }
                         }
                     );

@@ -97,8 +97,8 @@ namespace HomeWP
                             {
                                 try
                                 {
-                                    // On any failure the XAML defaults stay: "0%" brightness and
-                                    // an unchecked motion box.
+                                    // A failed read shows "???" as brightness and leaves the
+                                    // motion box neither checked nor unchecked.
                                     object val = EndGetValue(asr);
                                     string vals = val.ToString();
                                     try
@@ -109,7 +109,7 @@ namespace HomeWP
                                     }
                                     catch { }
                                 }
-                                catch (Exception ex) { ex.Message.ToString(); }
+                                catch (Exception ex) { ex.Message.ToString(); oBox.tB_Brightness.Text = "???"; }
                             });
                 });
 
@@ -130,7 +130,7 @@ namespace HomeWP
                                     }
                                     catch { }
                                 }
-                                catch (Exception ex) { ex.Message.ToString(); }
+                                catch (Exception ex) { ex.Message.ToString(); oBox.cB_Motion.IsChecked = null; }
                             });
                 });
             }

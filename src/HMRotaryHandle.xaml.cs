@@ -201,6 +201,8 @@ namespace HomeWP
                             }
                             catch (Exception)
                             {
+                                // A failed read shows the unknown state, as an unknown STATE does.
+                                oBox.toggleSwitch1.Content = "???";
                             }
                         }
                     );

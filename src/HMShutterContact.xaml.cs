@@ -175,8 +175,7 @@ namespace HomeWP
                     // i.e. when the Response has been obtained.
                     ((App)Application.Current).RootFrame.Dispatcher.BeginInvoke(() =>
                     {
-                        // A failed call or a null result ends here silently, and the switch keeps
-                        // its previous state.
+                        // A failed call or a null result shows "???" in place of the state.
                         try
                         {
                             // Reveice the Response from the invoked
@@ -201,6 +200,7 @@ namespace HomeWP
                         }
                         catch
                         {
+                            oBox.ts_Content.Text = "???";
                         }
                     });
                 });

@@ -182,8 +182,8 @@ namespace HomeWP
                 {
                     ((App)Application.Current).RootFrame.Dispatcher.BeginInvoke(() =>
                     {
-                        // Network errors, faults rethrown by EndInvoke and a null result all end
-                        // here with no change to the display.
+                        // Network errors, faults rethrown by EndInvoke, a null result and a reply
+                        // that is no boolean all show "???" in the control's own colour.
                         try
                         {
                             object value = this.EndGetValue(asr);
@@ -191,8 +191,7 @@ namespace HomeWP
                             try
                             {
                                 // bool.Parse accepts only "True" or "False", ignoring case; other
-                                // text throws and keeps the previous text and colour. True shows a
-                                // red "Alarm", false a green "O.k.".
+                                // text throws. True shows a red "Alarm", false a green "O.k.".
                                 bool bValue = bool.Parse(strValue);
                                 if (bValue)
                                 {
@@ -207,10 +206,14 @@ namespace HomeWP
                             }
                             catch
                             {
+                                oBox.textBlock1.Text = "???";
+                                oBox.textBlock1.Foreground = oBox.Foreground;
                             }
                         }
                         catch (Exception)
                         {
+                            oBox.textBlock1.Text = "???";
+                            oBox.textBlock1.Foreground = oBox.Foreground;
                         }
                     });
                 });
@@ -235,12 +238,12 @@ namespace HomeWP
                         try
                         {
                             // EndGetValue only wraps EndInvoke, so it also completes a setValue
-                            // call; the reply is discarded and errors are ignored, so the caller
-                            // never learns whether the write worked.
+                            // call; the reply is discarded, and a failed write is reported.
                             object value = this.EndGetValue(asr);
                         }
                         catch (Exception)
                         {
+                            MessageBox.Show("Keine HomeMatic Verbindung vorhanden!", "Verbindungsfehler", MessageBoxButton.OK);
                         }
                     });
                 });

@@ -216,6 +216,13 @@ public class JobTests : AppTest
         Ccu.SetValue("KEQ0000005:1", "STATE", true, false);
         Do("pivot pi_Functions", "pivot pi_Rooms");
         WaitFor("textBlock1 \"Alarm\"");
+        Do("open /Rooms.xaml");
+        Do("pivot " + Number(WaitFor("PivotItem \"Flur\""), "PivotItem \"Flur\"", "PivotItem"));
+        WaitFor("textBlock1 \"Alarm\"");
+        Ccu.Dispose();
+        Do("pivot " + Number(Show(), "PivotItem \"Bad\"", "PivotItem"));
+        Do("pivot " + Number(Show(), "PivotItem \"Flur\"", "PivotItem"));
+        WaitFor("textBlock1 \"???\"");
     }
 
     [Fact]
