@@ -96,7 +96,13 @@ namespace HomeWP
             // _varUnit receives the timestamp.
             this._varValue.Text = HMVar.Value + HMVar.Unit;
             this._varUnit.Text = HMVar.Timestamp.ToString();
+            // The updates run while the control is shown.
+            dt.Start();
+        }
 
+        private void LayoutRoot_Unloaded(object sender, RoutedEventArgs e)
+        {
+            dt.Stop();
         }
 
         /// <summary>

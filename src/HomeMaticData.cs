@@ -90,8 +90,8 @@ namespace HomeWP
             /// <param name="Value">Wert, 0 = Schalter aus, 1 = Schalter an</param>
             public void SetValue(string Address, System.ValueType Value)
             {
-                // Always writes the "STATE" key. The completion runs on the UI thread, and the
-                // result and any error of the call are discarded.
+                // Always writes the "STATE" key. The completion runs on the UI thread; the result
+                // is discarded, and a failed call is reported.
                 this.setValue(Address, "STATE", Value, new AsyncCallback(delegate(IAsyncResult asr)
                 {
                     ((App)Application.Current).RootFrame.Dispatcher.BeginInvoke(delegate()
@@ -103,7 +103,7 @@ namespace HomeWP
                         }
                         catch
                         {
-
+                            MessageBox.Show("Keine HomeMatic Verbindung vorhanden!", "Verbindungsfehler", MessageBoxButton.OK);
                         }
                     });
                 }));
@@ -721,11 +721,13 @@ namespace HomeWP
                 HMVariables = DataContext.HMVariables_.ToObservableCollection();
 
                 // This sits inside the outer try, so the variables stage is marked finished only
-                // when the whole response was processed.
+                // when the whole response was processed; a failed request ends in LoadingError.
                 AProccessHasFinished(LoadProcesses.LoadVariables);
             }
             catch
             {
+                string sMessage = "Die Homematic-Zentrale (CCU) ist nicht erreichbar... !\r(Hinweis: Port 2000,2001 und 8181 werden benötigt).";
+                OnLoadingError(sMessage);
             }
         }
         #endregion
