@@ -161,7 +161,7 @@ public class JobTests : AppTest
         var writes = new StringWriter();
         Ccu.Log = TextWriter.Synchronized(writes);
         string screen = ShowRooms();
-        Eventually(() => Show().Substring(Show().IndexOf("Gartenlicht")).Contains("\"an\""));
+        WaitFor("ts_Content \"an\"");
         Do("tap " + Number(screen, "Stehlampe Wohnzimmer", "toggleSwitch1"));
         Eventually(() => Equals(true, Ccu.GetValue("KEQ0000001:1", "STATE", false)));
         Assert.Contains("ToggleSwitch toggleSwitch1 on", Show().Substring(Show().IndexOf("Stehlampe")));
@@ -191,7 +191,8 @@ public class JobTests : AppTest
     public void A_blind_shows_its_level_and_writes_it_when_the_slide_ends()
     {
         LoadDevices();
-        string screen = ShowRooms();
+        ShowRooms();
+        string screen = WaitFor("tValue \"30%\"");
         Assert.Contains("tValue \"30%\"", screen.Substring(screen.IndexOf("Rollladen")));
         Do("slide " + Number(screen, "Rollladen", "slider1") + " 80");
         Eventually(() => Equals(0.8, Ccu.GetValue("KEQ0000003:1", "LEVEL", false)));
@@ -212,7 +213,8 @@ public class JobTests : AppTest
     public void A_smoke_detector_shows_ok_or_alarm()
     {
         LoadDevices();
-        Assert.Contains("textBlock1 \"O.k.\"", ShowRooms());
+        ShowRooms();
+        WaitFor("textBlock1 \"O.k.\"");
         Ccu.SetValue("KEQ0000005:1", "STATE", true, false);
         Do("pivot pi_Functions", "pivot pi_Rooms");
         WaitFor("textBlock1 \"Alarm\"");
@@ -229,26 +231,24 @@ public class JobTests : AppTest
     public void A_thermostat_shows_temperature_humidity_and_setpoint()
     {
         LoadDevices();
-        string screen = ShowRooms();
-        Assert.Contains("_temp \"21.5°C\"", screen);
-        Assert.Contains("_hum \"55%\"", screen);
-        Assert.Contains("_tb1value \"22.5°C\"", screen);
+        ShowRooms();
+        WaitFor("_temp \"21.5°C\"", "_hum \"55%\"", "_tb1value \"22.5°C\"");
     }
 
     [Fact]
     public void A_motion_detector_shows_brightness_and_motion()
     {
         LoadDevices();
-        string screen = ShowRooms();
-        Assert.Contains("CheckBox cB_Motion on", screen);
-        Assert.Contains("tB_Brightness \"120%\"", screen);
+        ShowRooms();
+        WaitFor("CheckBox cB_Motion on", "tB_Brightness \"120%\"");
     }
 
     [Fact]
     public void A_shutter_contact_shows_open_or_closed()
     {
         LoadDevices();
-        Assert.Contains("ts_Content \"geschlossen\"", ShowRooms());
+        ShowRooms();
+        WaitFor("ts_Content \"geschlossen\"");
         Ccu.SetValue("KEQ0000008:1", "STATE", true, false);
         Do("pivot pi_Functions", "pivot pi_Rooms");
         WaitFor("ts_Content \"offen\"");
@@ -258,7 +258,8 @@ public class JobTests : AppTest
     public void A_rotary_handle_shows_tilted()
     {
         LoadDevices();
-        Assert.Contains("toggleSwitch1 \"Fenstergriff Schlafzimmer\" \"gekippt\" on", ShowRooms());
+        ShowRooms();
+        WaitFor("toggleSwitch1 \"Fenstergriff Schlafzimmer\" \"gekippt\" on");
     }
 
     [Fact]

@@ -142,7 +142,8 @@ public class ControlRuleTests : AppTest
             db.HMDevices.Single(d => d.Address == "KEQ0000001:1").Bus = "rf";
             db.SubmitChanges();
         }
-        string screen = ShowRooms();
+        ShowRooms();
+        string screen = WaitFor("ts_Content \"an\"");
         Assert.Contains("ts_Content \"aus\"", screen.Substring(screen.IndexOf("Stehlampe")));
         Assert.Contains("ts_Content \"an\"", screen.Substring(screen.IndexOf("Gartenlicht")));
     }
