@@ -161,7 +161,8 @@ public class JobTests : AppTest
         var writes = new StringWriter();
         Ccu.Log = TextWriter.Synchronized(writes);
         string screen = ShowRooms();
-        WaitFor("ts_Content \"an\"");
+        string shown = WaitFor("ts_Content \"an\"");
+        Assert.Contains("ts_Content \"an\"", shown.Substring(shown.IndexOf("Gartenlicht")));
         Do("tap " + Number(screen, "Stehlampe Wohnzimmer", "toggleSwitch1"));
         Eventually(() => Equals(true, Ccu.GetValue("KEQ0000001:1", "STATE", false)));
         Assert.Contains("ToggleSwitch toggleSwitch1 on", Show().Substring(Show().IndexOf("Stehlampe")));
