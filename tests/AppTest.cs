@@ -105,10 +105,14 @@ public abstract class AppTest : IDisposable
         Do("tap " + Number(Show(), "Einstellungen", "ApplicationBarMenuItem"));
     }
 
+    /// <summary>
+    /// Shows the main page's rooms once the thermostat's setpoint, which shows two more lines
+    /// above the room's controls, has arrived, so that the numbers on the screen stay.
+    /// </summary>
     protected string ShowRooms()
     {
         Do("pivot pi_Rooms");
-        return WaitFor("\"Stehlampe Wohnzimmer\"", "\"aus\"", "\"50%\"");
+        return WaitFor("\"Stehlampe Wohnzimmer\"", "\"aus\"", "\"50%\"", "_tb1value \"22.5°C\"");
     }
 
     protected static HMDataContext Database() { return new HMDataContext(HMDataContext.DBConnectionString); }

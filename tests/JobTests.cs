@@ -220,7 +220,7 @@ public class JobTests : AppTest
         Do("pivot pi_Functions", "pivot pi_Rooms");
         WaitFor("textBlock1 \"Alarm\"");
         Do("open /Rooms.xaml");
-        Do("pivot " + Number(WaitFor("PivotItem \"Flur\""), "PivotItem \"Flur\"", "PivotItem"));
+        Do("pivot " + Number(WaitFor("PivotItem \"Flur\"", "_tb1value \"22.5°C\""), "PivotItem \"Flur\"", "PivotItem"));
         WaitFor("textBlock1 \"Alarm\"");
         Ccu.Dispose();
         Do("pivot " + Number(Show(), "PivotItem \"Bad\"", "PivotItem"));
@@ -268,7 +268,7 @@ public class JobTests : AppTest
     {
         LoadDevices();
         Do("open /Rooms.xaml");
-        string screen = WaitFor("Rooms", "_temp \"21.5°C\"");
+        string screen = WaitFor("Rooms", "_temp \"21.5°C\"", "_tb1value \"22.5°C\"");
         Assert.Equal(new[] { "Bad", "Esszimmer", "Flur", "Garten", "Schlafzimmer", "Wohnzimmer" },
             screen.Split('\n').Where(l => l.Contains("PivotItem")).Select(l => l.Split('"')[1]));
         Do("pivot " + Number(screen, "PivotItem \"Wohnzimmer\"", "PivotItem"));
