@@ -166,7 +166,7 @@ public class JobTests : AppTest
         Do("tap " + Number(screen, "Stehlampe Wohnzimmer", "toggleSwitch1"));
         Eventually(() => Equals(true, Ccu.GetValue("KEQ0000001:1", "STATE", false)));
         Assert.Contains("ToggleSwitch toggleSwitch1 on", Show().Substring(Show().IndexOf("Stehlampe")));
-        Assert.Equal("setValue KEQ0000001:1 STATE = True", writes.ToString().Trim());
+        Eventually(() => writes.ToString().Trim() == "setValue KEQ0000001:1 STATE = True");
     }
 
     [Fact]
