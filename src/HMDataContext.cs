@@ -47,7 +47,7 @@ namespace HomeWP
         /// A Variable-table that allows this DataContext object to query Variable-objects that are representing
         /// variables created and configured by the connected CCU.
         /// </summary>
-        public Table<SystemVariable> HMVariables_;
+        public Table<SystemVariable> HMVariables;
 
         /// <summary>
         /// A Favorite-table that allows this DataContext object to query Favorites-objects

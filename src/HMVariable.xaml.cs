@@ -115,10 +115,10 @@ namespace HomeWP
             // and updates stop.
             dt.Stop();
             // Check Datetime
-            if (HMVar.Timestamp != hMDB.HMVariables_.Single(t => t.ID == HMVar.ID).Timestamp)
+            if (HMVar.Timestamp != hMDB.HMVariables.Single(t => t.ID == HMVar.ID).Timestamp)
             {
                 // Restore Variable-Info out of the database.
-                HMVar = hMDB.HMVariables_.Single(t => t.ID == HMVar.ID);
+                HMVar = hMDB.HMVariables.Single(t => t.ID == HMVar.ID);
                 // Write off Informations.
                 this._varName.Text = HMVar.Name;
                 this._varValue.Text = HMVar.Value + HMVar.Unit;

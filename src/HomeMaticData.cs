@@ -257,7 +257,7 @@ namespace HomeWP
             DataContext = new HMDataContext(HMDataContext.DBConnectionString);
             // Fills the lists from the cached database so the UI has data before any load.
             HMDevices = new ObservableCollection<Device>(from todo in ((IEnumerable<Device>)DataContext.HMDevices) select todo);
-            HMVariables = new ObservableCollection<SystemVariable>(from oItem in (IEnumerable<SystemVariable>)DataContext.HMVariables_ select oItem);
+            HMVariables = new ObservableCollection<SystemVariable>(from oItem in (IEnumerable<SystemVariable>)DataContext.HMVariables select oItem);
         }
 
         public bool CheckHasHMData()
@@ -428,7 +428,7 @@ namespace HomeWP
                 foreach (Children oRoom in DataContext.HMChildren.ToList()) DataContext.HMChildren.DeleteOnSubmit(oRoom);
                 foreach (DeviceRoom oRoom in DataContext.HMRoom.ToList()) DataContext.HMRoom.DeleteOnSubmit(oRoom);
                 foreach (ParamSet oRoom in DataContext.HMParamSet.ToList()) DataContext.HMParamSet.DeleteOnSubmit(oRoom);
-                foreach (SystemVariable oRoom in DataContext.HMVariables_.ToList()) DataContext.HMVariables_.DeleteOnSubmit(oRoom);
+                foreach (SystemVariable oRoom in DataContext.HMVariables.ToList()) DataContext.HMVariables.DeleteOnSubmit(oRoom);
                 foreach (Device oDevice in DataContext.HMDevices.ToList()) DataContext.HMDevices.DeleteOnSubmit(oDevice);
 
                 //Alte Einstellungen löschen
@@ -709,7 +709,7 @@ namespace HomeWP
 
                         if (New)
                         {
-                            DataContext.HMVariables_.InsertOnSubmit(hmVariable);
+                            DataContext.HMVariables.InsertOnSubmit(hmVariable);
                         }
                         DataContext.SubmitChanges();
                     }
@@ -718,7 +718,7 @@ namespace HomeWP
                     }
                 }
 
-                HMVariables = DataContext.HMVariables_.ToObservableCollection();
+                HMVariables = DataContext.HMVariables.ToObservableCollection();
 
                 // This sits inside the outer try, so the variables stage is marked finished only
                 // when the whole response was processed; a failed request ends in LoadingError.

@@ -278,7 +278,7 @@ namespace HomeWP
         /// </summary>
         private void ShowVariables()
         {
-            var variableCollection = new ObservableCollection<SystemVariable>(from oItem in hMDB.HMVariables_.Cast<SystemVariable>() select oItem);
+            var variableCollection = new ObservableCollection<SystemVariable>(from oItem in hMDB.HMVariables.Cast<SystemVariable>() select oItem);
 
             //StackPanel der Variablen leeren
             spVars.Children.Clear();

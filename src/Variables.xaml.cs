@@ -69,7 +69,7 @@ namespace HomeWP
         /// </summary>
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
-            var varItems = hMDB.DataContext.HMVariables_.Cast<SystemVariable>();
+            var varItems = hMDB.DataContext.HMVariables.Cast<SystemVariable>();
             this.HMVariables = new ObservableCollection<SystemVariable>(from oItem in varItems select oItem);
             this.spVars.Children.Clear();
 

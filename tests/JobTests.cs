@@ -41,7 +41,7 @@ public class JobTests : AppTest
             Assert.Equal("Wired", db.HMDevices.Single(d => d.Address == "JEQ0000001:1").Bus);
             Assert.Equal(new[] { "Flur", "Wohnzimmer" }, db.HMRoom.Where(r => r.Address == "KEQ0000007:1").Select(r => r.RoomName).OrderBy(r => r));
             Assert.Contains(db.HMFunction, f => f.Address == "KEQ0000008:1" && f.Function == "Verschluss");
-            Assert.Equal(new[] { "Anwesenheit", "Temperatur Garten" }, db.HMVariables_.Where(v => v.Visible).Select(v => v.Name));
+            Assert.Equal(new[] { "Anwesenheit", "Temperatur Garten" }, db.HMVariables.Where(v => v.Visible).Select(v => v.Name));
         }
     }
 
@@ -66,7 +66,7 @@ public class JobTests : AppTest
         Do("tap bt_loadDevices");
         WaitFor("Bitte warten...");
         WaitFor("22 Geräte, 12 Räume, 13 Funktionen");
-        using (HMDataContext db = Database()) Assert.Equal(3, db.HMVariables_.Count());
+        using (HMDataContext db = Database()) Assert.Equal(3, db.HMVariables.Count());
     }
 
     [Fact]
@@ -92,7 +92,7 @@ public class JobTests : AppTest
         Assert.DoesNotContain("[Exception]", Output.ToString());
         Restart();
         WaitFor("WelcomePage");
-        using (HMDataContext db = Database()) Assert.False(db.HMDevices.Any() || db.HMRoom.Any() || db.HMVariables_.Any() || db.HMCCUSettings.Any());
+        using (HMDataContext db = Database()) Assert.False(db.HMDevices.Any() || db.HMRoom.Any() || db.HMVariables.Any() || db.HMCCUSettings.Any());
     }
 
     [Fact]

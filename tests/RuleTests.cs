@@ -87,7 +87,7 @@ public class ScriptParsingTests : AppTest
             + "3|x|Zeit|1|2|2||||true|false|\n"
             + "4|100|Sichtbar|1|2|2||||ja|false|\n"
             + "5|100|Gut|7.5|4|0|\uFFFDC|-30|50|true|true|\n");
-        SystemVariable stored = data.DataContext.HMVariables_.Single();
+        SystemVariable stored = data.DataContext.HMVariables.Single();
         Assert.Equal(new object[] { 5, "Gut", "7.5", "°C", true }, new object[] { stored.ID, stored.Name, stored.Value, stored.Unit, stored.Logged });
         Assert.Same(stored, data.HMVariables.Single());
     }
@@ -98,7 +98,7 @@ public class ScriptParsingTests : AppTest
         Variables("5|100|Alt|1|2|2||||true|false|\n");
         SystemVariable first = data.HMVariables.Single();
         Variables("5|200|Neu|2|2|2||||false|false|\n");
-        Assert.Same(first, data.DataContext.HMVariables_.Single());
+        Assert.Same(first, data.DataContext.HMVariables.Single());
         Assert.Equal(new object[] { "Neu", "2", false }, new object[] { first.Name, first.Value, first.Visible });
     }
 }
@@ -121,12 +121,12 @@ public class LoadStageTests : AppTest
         report.Invoke(data, new[] { Enum.Parse(stages, "LoadRF") });
         System.Threading.Thread.Sleep(500);
         Assert.Null(data.DataContext.HMDevices.Single().DisplayName);
-        Assert.Empty(data.DataContext.HMVariables_);
+        Assert.Empty(data.DataContext.HMVariables);
 
         report.Invoke(data, new[] { Enum.Parse(stages, "LoadWired") });
         Eventually(() => finished > 0);
         Assert.Equal("Stehlampe Wohnzimmer", data.DataContext.HMDevices.Single().DisplayName);
-        Assert.Equal(3, data.DataContext.HMVariables_.Count());
+        Assert.Equal(3, data.DataContext.HMVariables.Count());
         Assert.Equal(1, finished);
     }
 }
