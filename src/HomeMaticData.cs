@@ -256,7 +256,7 @@ namespace HomeWP
             }
             DataContext = new HMDataContext(HMDataContext.DBConnectionString);
             // Fills the lists from the cached database so the UI has data before any load.
-            HMDevices = new ObservableCollection<Device>(from todo in ((IEnumerable<Device>)DataContext.HMDevices) select todo);
+            HMDevices = new ObservableCollection<Device>(from oItem in ((IEnumerable<Device>)DataContext.HMDevices) select oItem);
             HMVariables = new ObservableCollection<SystemVariable>(from oItem in (IEnumerable<SystemVariable>)DataContext.HMVariables select oItem);
         }
 
@@ -328,7 +328,7 @@ namespace HomeWP
                     {
                         // Process the response here.
                         XmlRpcStruct[] result = proxy.EndListDevicesGet(asr);
-                        foreach (XmlRpcStruct Device in result)
+                        foreach (XmlRpcStruct oDeviceDescription in result)
                         {
                             Device oResult = new Device();
 
@@ -341,38 +341,36 @@ namespace HomeWP
                                 oResult.Bus = "RF";
                             }
 
-                            string type = ((object)Device["TYPE"]).ToString();
+                            string type = oDeviceDescription["TYPE"].ToString();
 
-                            oResult.Address = ((object)Device["ADDRESS"]).ToString();
+                            oResult.Address = oDeviceDescription["ADDRESS"].ToString();
 
                             try
                             {
-                                if (Device.ContainsKey("CHILDREN"))
+                                if (oDeviceDescription.ContainsKey("CHILDREN"))
                                 {
                                     // If CHILDREN is not a string array, the cast gives null, the
                                     // foreach throws, and the catch keeps the device without
                                     // children.
-                                    string[] ListOfChildAdr = Device["CHILDREN"] as string[];
+                                    string[] ListOfChildAdr = oDeviceDescription["CHILDREN"] as string[];
                                     foreach (string childadr in ListOfChildAdr)
                                     {
-                                        {
-                                            Children child = new Children();
-                                            child.ParentAddress = oResult.Address;
-                                            child.ChildAddress = childadr;
-                                            oResult.Childrens.Add(child);
-                                        }
+                                        Children child = new Children();
+                                        child.ParentAddress = oResult.Address;
+                                        child.ChildAddress = childadr;
+                                        oResult.Childrens.Add(child);
                                     }
                                 }
                             }
                             catch { }
 
                             // "as" leaves Direction null when the value is not an int.
-                            if (Device.ContainsKey("DIRECTION")) oResult.Direction = (Device["DIRECTION"] as Nullable<int>);
-                            if (Device.ContainsKey("FIRMWARE")) oResult.Firmware = ((object)Device["FIRMWARE"]).ToString();
+                            if (oDeviceDescription.ContainsKey("DIRECTION")) oResult.Direction = (oDeviceDescription["DIRECTION"] as Nullable<int>);
+                            if (oDeviceDescription.ContainsKey("FIRMWARE")) oResult.Firmware = oDeviceDescription["FIRMWARE"].ToString();
 
-                            if (Device.ContainsKey("PARENT")) oResult.Parent = ((object)Device["PARENT"]).ToString();
-                            if (Device.ContainsKey("PARENT_TYPE")) oResult.ParentType = ((object)Device["PARENT_TYPE"]).ToString();
-                            if (Device.ContainsKey("TYPE")) oResult.Type = ((object)Device["TYPE"]).ToString();
+                            if (oDeviceDescription.ContainsKey("PARENT")) oResult.Parent = oDeviceDescription["PARENT"].ToString();
+                            if (oDeviceDescription.ContainsKey("PARENT_TYPE")) oResult.ParentType = oDeviceDescription["PARENT_TYPE"].ToString();
+                            if (oDeviceDescription.ContainsKey("TYPE")) oResult.Type = oDeviceDescription["TYPE"].ToString();
 
                             try
                             {
@@ -424,11 +422,11 @@ namespace HomeWP
                 // Empties every cached table, so a load starts from what the controller reports
                 // now. Rows that hang off a device address are queued before the devices
                 // themselves.
-                foreach (DeviceFunction oRoom in DataContext.HMFunction.ToList()) DataContext.HMFunction.DeleteOnSubmit(oRoom);
-                foreach (Children oRoom in DataContext.HMChildren.ToList()) DataContext.HMChildren.DeleteOnSubmit(oRoom);
+                foreach (DeviceFunction oFunction in DataContext.HMFunction.ToList()) DataContext.HMFunction.DeleteOnSubmit(oFunction);
+                foreach (Children oChild in DataContext.HMChildren.ToList()) DataContext.HMChildren.DeleteOnSubmit(oChild);
                 foreach (DeviceRoom oRoom in DataContext.HMRoom.ToList()) DataContext.HMRoom.DeleteOnSubmit(oRoom);
-                foreach (ParamSet oRoom in DataContext.HMParamSet.ToList()) DataContext.HMParamSet.DeleteOnSubmit(oRoom);
-                foreach (SystemVariable oRoom in DataContext.HMVariables.ToList()) DataContext.HMVariables.DeleteOnSubmit(oRoom);
+                foreach (ParamSet oParamSet in DataContext.HMParamSet.ToList()) DataContext.HMParamSet.DeleteOnSubmit(oParamSet);
+                foreach (SystemVariable oVariable in DataContext.HMVariables.ToList()) DataContext.HMVariables.DeleteOnSubmit(oVariable);
                 foreach (Device oDevice in DataContext.HMDevices.ToList()) DataContext.HMDevices.DeleteOnSubmit(oDevice);
 
                 //Alte Einstellungen löschen
@@ -473,9 +471,7 @@ namespace HomeWP
         {
             try
             {
-                string Result = e.Result;
-
-                var results = Result.Split(new string[] { "\r", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                var results = e.Result.Split(new string[] { "\r", "\n" }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (string item in results)
                 {
                     try
@@ -701,11 +697,11 @@ namespace HomeWP
 
                         hmVariable.Unit = sUnit.Replace('�', '°');
 
-                        hmVariable.Min = (SingleValues[7]);
-                        hmVariable.Max = (SingleValues[8]);
+                        hmVariable.Min = SingleValues[7];
+                        hmVariable.Max = SingleValues[8];
                         hmVariable.Visible = Boolean.Parse(SingleValues[9]);
                         hmVariable.Logged = Boolean.Parse(SingleValues[10]);
-                        hmVariable.ValueList = (SingleValues[11]);
+                        hmVariable.ValueList = SingleValues[11];
 
                         if (New)
                         {
