@@ -24,7 +24,6 @@ namespace HomeWP
             hmData = ((App)App.Current).HMData;
             hMDB = ((App)App.Current).HMData.DataContext;
             InitializeComponent();
-            hmData = ((App)App.Current).HMData;
             this.DataContext = this;
 
             // The Count guard keeps Single from throwing when no "TEST" row exists. In that case
@@ -103,8 +102,6 @@ namespace HomeWP
         /// </summary>
         private void ShowRooms()
         {
-            //Räume in Collection schreiben
-            var roomCollection = new ObservableCollection<DeviceRoom>(from oItem in hMDB.HMRoom.Cast<DeviceRoom>() select oItem);
             //StackPanel der Räume leeren
             sp_Rooms.Children.Clear();
 
@@ -190,8 +187,6 @@ namespace HomeWP
         /// </summary>
         private void ShowFunctions()
         {
-            //Funktionen in Collection schreiben
-            var funcCollection = new ObservableCollection<DeviceFunction>(from oItem in hMDB.HMFunction.Cast<DeviceFunction>() select oItem);
             //StackPanel der Funktionen leeren
             sp_Functions.Children.Clear();
 
@@ -300,10 +295,6 @@ namespace HomeWP
         {
             try
             {
-                //Devices in Collections schreiben
-                var todoCollection2 = hMDB.HMDevices.Cast<Device>().Select(todo => todo);
-
-
                 //Devices in Collections schreiben
                 var devCollection2 = new ObservableCollection<Device>(from oItem in hMDB.HMDevices.Cast<Device>() select oItem);
 
