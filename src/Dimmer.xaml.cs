@@ -195,8 +195,8 @@ namespace HomeWP
                             }
                             catch
                             {
-                                // Unlike the other controls, a failed write is reported to the
-                                // user, with one box per failed call.
+                                // A failed write is reported to the user, with one box per
+                                // failed call.
                                 MessageBox.Show("Keine HomeMatic Verbindung vorhanden!", "Verbindungsfehler", MessageBoxButton.OK);
                             }
                         }

@@ -22,7 +22,7 @@ namespace HomeWP
         /// Unlike Rooms, this keeps the HomeMaticData wrapper and reaches the LINQ to SQL context
         /// through its DataContext property.
         /// </summary>
-        HomeMaticData hMDB;
+        HomeMaticData hmData;
 
         private ObservableCollection<SystemVariable> _hMVariables;
         public ObservableCollection<SystemVariable> HMVariables
@@ -53,11 +53,11 @@ namespace HomeWP
         public Variables()
         {
             InitializeComponent();
-            hMDB = ((App)Application.Current).HMData;
+            hmData = ((App)Application.Current).HMData;
             
             //set only dummy Settings here. 
-            if (hMDB.DataContext.HMCCUSettings.Count(t => t.ConfigID == "TEST") > 0)
-                this.CCUSet = hMDB.DataContext.HMCCUSettings.Single(t => t.ConfigID == "TEST");
+            if (hmData.DataContext.HMCCUSettings.Count(t => t.ConfigID == "TEST") > 0)
+                this.CCUSet = hmData.DataContext.HMCCUSettings.Single(t => t.ConfigID == "TEST");
 
             DataContext = this;
         }
@@ -69,7 +69,7 @@ namespace HomeWP
         /// </summary>
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
-            var varItems = hMDB.DataContext.HMVariables.Cast<SystemVariable>();
+            var varItems = hmData.DataContext.HMVariables.Cast<SystemVariable>();
             this.HMVariables = new ObservableCollection<SystemVariable>(from oItem in varItems select oItem);
             this.spVars.Children.Clear();
 
